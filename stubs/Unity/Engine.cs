@@ -123,6 +123,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T> () { return components.OfType<T> ().FirstOrDefault (); }
+		public T[] GetComponents<T> () { return components.OfType<T> ().ToArray (); }
 
 		public T GetComponentInChildren<T> ()
 		{
@@ -370,7 +371,7 @@ namespace UnityEngine
 		static float Deg (float rad)
 		{
 			float d = MathF.Round (rad / Rad, 3);
-			return d < 0 ? d + 360 : d;
+			return d < 0 ? d + 360 : d + 0f;
 		}
 	}
 
