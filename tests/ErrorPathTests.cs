@@ -28,7 +28,7 @@ public class ErrorPathTests
 	[Fact]
 	public void CategoryWithNoVideosShowsNoItems ()
 	{
-		string shown = Shows (Run (Returning (), "gaze Category 3; click; wait 0.1; show"))[0];
+		string shown = Shows (Run (Returning (), "gaze Category 1; click; wait 0.1; key escape; wait 0.1; gaze Category 3; click; wait 0.1; show"))[0];
 		Assert.Contains ("CategoryName \"News\"", shown);
 		Assert.DoesNotContain ("VideoItem", shown);
 	}
