@@ -166,7 +166,13 @@ namespace UnityEngine
 			if (!methods.TryGetValue ((GetType (), methodName), out MethodInfo m))
 				methods[(GetType (), methodName)] = m = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null) return null;
-			return m.Invoke (this, m.GetParameters ().Length == 0 ? null : new[] { value });
+			try {
+				return m.Invoke (this, m.GetParameters ().Length == 0 ? null : new[] { value });
+			} catch (TargetInvocationException e) {
+				// As in Unity, a script's exception is logged and the frame goes on.
+				Debug.Log (e.InnerException);
+				return null;
+			}
 		}
 	}
 
