@@ -33,11 +33,10 @@ public class CategoryListSceneMenuButtonController : MonoBehaviour {
 	void Update () {
 		if (Time.time > deactiveTime && Time.time < deactiveTime + deactiveCooldown) {
 			fuseImage.fillAmount = 0f;
-		} else if (gazedTime >= 0f && gazedTime <= focusTime && !triggered) {
-			// Divided by focusTime, so firing takes focusTime squared seconds (1.2 gives about
-			// 1.44 s), not focusTime.
+		} else if (gazedTime >= 0f && gazedTime <= 1f && !triggered) {
+			// gazedTime is the fill, from 0 to 1 over focusTime seconds.
 			gazedTime += Time.deltaTime / focusTime;
-			if (gazedTime > focusTime) {
+			if (gazedTime > 1f) {
 				fuseImage.fillAmount = 0f;
 				triggered = true;
 				Triggered ();

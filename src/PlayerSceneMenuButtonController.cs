@@ -37,11 +37,10 @@ public class PlayerSceneMenuButtonController : MonoBehaviour
 	
 		if (Time.time > deactiveTime && Time.time < deactiveTime + deactiveCooldown) {
 			fuseImage.fillAmount = 0;
-		} else if( gazedTime >= 0 && gazedTime <= focusTime && !triggered ) {
-			// gazedTime grows by 1/focusTime per second yet is compared with focusTime, so with
-			// 1.2 it fires after about 1.44 seconds.
+		} else if( gazedTime >= 0 && gazedTime <= 1 && !triggered ) {
+			// gazedTime is the fill, from 0 to 1 over focusTime seconds.
 			gazedTime += Time.deltaTime / focusTime;
-			if(gazedTime > focusTime) {
+			if(gazedTime > 1) {
 				fuseImage.fillAmount = 0;
 				// triggered stops repeat firing until gaze leaves and returns.
 				triggered = true;

@@ -44,8 +44,13 @@ public sealed class RestApiHelper
 	static void urlRequest(string url)
 	{
 		HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
-		WebResponse res = req.GetResponse();
-		Debug.Log("url request: " + url);
+		try {
+			using (WebResponse res = req.GetResponse()) {
+				Debug.Log("url request: " + url);
+			}
+		} catch (WebException e) {
+			Debug.Log("url request failed: " + url + ": " + e.Message);
+		}
 	}
 
 	static void sendUrlRequest(string url)

@@ -28,8 +28,8 @@ public sealed class SpriteLoader
 		}	
 		imgTexture = www.textureNonReadable;
 		Sprite imgSprite = Sprite.Create(imgTexture, new Rect(0, 0, imgTexture.width, imgTexture.height), new Vector2(0.5f, 0.5f));
-		// Add throws if a concurrent load of the same URL finished first.
-		spriteList.Add (imgUrl, imgSprite);
+		// Set, not added: a concurrent load of the same URL may have finished first.
+		spriteList[imgUrl] = imgSprite;
 		OnLoad (imgSprite);
 		www.Dispose();
 	}

@@ -22,10 +22,7 @@ static class Host
 
 	static Host ()
 	{
-		var listener = new TcpListener (IPAddress.Loopback, 0);
-		listener.Start ();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop ();
+		int port = FreePort ();
 		Proxy = "http://127.0.0.1:" + port;
 		Process server = Start ("stubs/MediaServer/MediaServer.dll", root, port.ToString ());
 		// A local: the reader's thread may not touch this class's statics while this constructor runs.
@@ -35,6 +32,16 @@ static class Host
 		server.BeginOutputReadLine ();
 		AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill ();
 		WaitForServer ("listening");
+	}
+
+	/// <summary>A port on this machine that nothing listens on.</summary>
+	public static int FreePort ()
+	{
+		var listener = new TcpListener (IPAddress.Loopback, 0);
+		listener.Start ();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop ();
+		return port;
 	}
 
 	static Process Start (string dll, string dir, params string[] args)

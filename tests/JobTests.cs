@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Net;
+using System.Threading;
 using Xunit;
 using static Host;
 
@@ -64,10 +66,10 @@ public class JobTests
 	[Fact]
 	public void Job05_CategoryRecenterFiresAfterTheFuseFillsThenCoolsDown ()
 	{
-		string[] shows = Shows (Run (Returning (), "wait 1; look 20 60; gaze RecenterButton; wait 1.35; show; wait 0.1; show; "
+		string[] shows = Shows (Run (Returning (), "wait 1; look 20 60; gaze RecenterButton; wait 1.1; show; wait 0.15; show; "
 			+ "gaze; look 20 60; gaze RecenterButton; wait 1.5; show"));
 		Assert.Contains ("angles (20.0, 60.0, 0.0)", shows[0]);
-		Assert.Matches ("Fuse sprite fuse fill 1.1", shows[0]);
+		Assert.Matches ("Fuse sprite fuse fill 0.9", shows[0]);
 		Assert.Contains ("head on angles (20.0, 0.0, 0.0)", shows[1]);
 		Assert.Contains ("head on angles (20.0, 60.0, 0.0)", shows[2]);
 	}
@@ -75,7 +77,7 @@ public class JobTests
 	[Fact]
 	public void Job06_VideoListShowsItsItemsAndBackReturnsToTheCategories ()
 	{
-		string[] shows = Shows (Run (Returning (), "gaze Category 1; click; wait 0.1; show; wait 2.5; show; key escape; show"));
+		string[] shows = Shows (Run (Returning (), "gaze Category 1; click; wait 0.1; show; wait 2.5; show; key escape; show; gaze Category 2; click; wait 0.1; show"));
 		foreach (string shown in new[] { "\"Night drive\"", "\"Lumen\"", "sprite youtube", "sprite facebook", "Preview sprite thumbnail/m1.png", "Preview sprite thumbnail/m2.png" })
 			Assert.Contains (shown, shows[0]);
 		string longTitle = "Text \"Live at the harbour: the whole concert, front row     \"";
@@ -84,6 +86,8 @@ public class JobTests
 		Assert.DoesNotContain (longTitle + " at (540.0, 0.0, 0.0)", shows[1]);
 		Assert.Contains ("CategoryList", shows[2]);
 		Assert.DoesNotContain ("VideoItem", shows[2]);
+		// Two items of one key load the same thumbnail at once.
+		Assert.Equal (2, Count (shows[3], "Preview sprite thumbnail/t1.png"));
 	}
 
 	[Fact]
@@ -155,6 +159,13 @@ public class JobTests
 		WaitForServer ("tracker event purchase");
 		WaitForServer ("&app_version=1.0.0&event=purchase&item=gem_pack&val=2.5&currency=USD");
 		Assert.Matches ("query \\?v=1&appid=YOUR_APP_ID&t=android&ts=\\d+&gudid=.+&adid=.+&vid=.+&app_version=1.0.0&event=access", ServerLog);
+		// A tracker that can't be reached fails the request, not the app.
+		var log = new StringWriter ();
+		Console.SetOut (log);
+		WebRequest.DefaultWebProxy = new WebProxy ("http://127.0.0.1:" + FreePort ());
+		RestApiHelper.access ();
+		for (int i = 0; i < 100 && !log.ToString ().Contains ("url request failed"); i++) Thread.Sleep (50);
+		Assert.Contains ("url request failed", log.ToString ());
 	}
 
 	[Fact]
