@@ -22,12 +22,12 @@ public class CategoryListSceneController : MonoBehaviour {
 		}
 	}
 
-	public void ShowCateoryListScene () {
+	public void ShowCategoryListScene () {
 		SceneController.SetActiveRecursively (gameObject, true);
 		reloadList ();
 	}
 
-	public void HideCateoryListScene () {
+	public void HideCategoryListScene () {
 		SceneController.SetActiveRecursively (gameObject, false);
 	}
 

@@ -171,7 +171,7 @@ public class SceneController : MonoBehaviour
 		Cardboard.SDK.Recenter ();
 		videoListSceneController.HideVideoListScene ();
 		playerSceneController.HidePlayerScene ();
-		categoryListSceneController.ShowCateoryListScene ();
+		categoryListSceneController.ShowCategoryListScene ();
 	}
 	
 	public void ToVideoListScene ()
@@ -182,7 +182,7 @@ public class SceneController : MonoBehaviour
 		}
 		SetActiveRecursively (menuBackground, true);
 		Cardboard.SDK.Recenter ();
-		categoryListSceneController.HideCateoryListScene ();
+		categoryListSceneController.HideCategoryListScene ();
 		playerSceneController.HidePlayerScene ();
 		videoListSceneController.ShowVideoListScene ();
 	}
@@ -195,7 +195,7 @@ public class SceneController : MonoBehaviour
 		}
 		SetActiveRecursively (menuBackground, false);
 		Cardboard.SDK.Recenter ();
-		categoryListSceneController.HideCateoryListScene ();
+		categoryListSceneController.HideCategoryListScene ();
 		videoListSceneController.HideVideoListScene ();
 		playerSceneController.ShowPlayerScene();
 	}
