@@ -31,14 +31,14 @@ public class MenuVideoItemController : MonoBehaviour
     {
         // While this static flag is set, every item stops and hides its preview each frame.
         // Clearing previewVideoLoaded lets a gazed item load again once the flag is cleared.
-        if (MenuVideoItemController.stopAllPreviewVideo)
+        if (stopAllPreviewVideo)
         {
             mediaPlayerCtrl.Stop();
             mediaPlayerCtrl.UnLoad();
             menuItemVideoPlane.SetActive(false);
             previewVideoLoaded = false;
         }
-        else if (isGazed == true && previewVideoLoaded == false && activeItem)
+        else if (isGazed && !previewVideoLoaded && activeItem)
         {
             // Set before the request starts so later frames do not launch another load while it is
             // pending. The failure callback is empty, so a failed preview is not retried until the
@@ -54,7 +54,7 @@ public class MenuVideoItemController : MonoBehaviour
             {
             }));
         }
-        else if (isGazed == false)
+        else if (!isGazed)
         {
             previewVideoLoaded = false;
             mediaPlayerCtrl.Stop();
@@ -99,7 +99,7 @@ public class MenuVideoItemController : MonoBehaviour
     {
         mediaPlayerCtrl.Stop();
         mediaPlayerCtrl.UnLoad();
-        MenuVideoItemController.startLoadingVideo = false;
+        startLoadingVideo = false;
     }
 
     public void SetTitle(string targetTitle)
@@ -212,7 +212,7 @@ public class MenuVideoItemController : MonoBehaviour
 
     public void ShowVideo()
     {
-        if (startLoadingVideo == false)
+        if (!startLoadingVideo)
         {
             startLoadingVideo = true;
 
