@@ -66,7 +66,7 @@ public class AutoScrollLbl : MonoBehaviour {
 			// The second copy starts right after the first, using the padded width scaled to
 			// parent units. For example, with a start of 0, a preferred width of 200 and a scale
 			// of 0.5, it starts at 100.
-			backPos.x = initLblPosX + lbl1.preferredWidth * lbl1.GetComponent<RectTransform>().localScale.x;;
+			backPos.x = initLblPosX + lbl1.preferredWidth * lbl1.GetComponent<RectTransform>().localScale.x;
 			lbl2.GetComponent<RectTransform>().anchoredPosition = backPos;
 			scrollFront = 2;
 			// With -1 the first frame skips the pause. Since lbl1 already sits at the start, the

@@ -15,7 +15,7 @@ public class NoConnectionWorldspaceCanvasController : MonoBehaviour
 	void Update ()
 	{
 		float rotY = Camera.main.transform.eulerAngles.y;
-		double rad = (double)rotY * System.Math.PI / 180;
+		double rad = rotY * System.Math.PI / 180;
 		// Yaw 90 degrees gives sin 1, cos 0, so the canvas sits at (1.1, 0, 0).
 		Vector3 pos = new Vector3 (canvasDistance * (float)System.Math.Sin (rad), 0, canvasDistance * (float)System.Math.Cos (rad));
 		transform.GetComponent<RectTransform> ().anchoredPosition3D = pos;
